@@ -40,8 +40,9 @@ static void update(struct track *t)
 {
     if (t->mode != PLAYING)
         return;
-    long p = t->position + (long)(now_ms() - t->started);
-    t->started = now_ms();
+    double now = now_ms();
+    long p = t->position + (long)(now - t->started);
+    t->started = now;
     t->position = p < t->length ? p : t->length;
     if (p >= t->length)
         t->mode = STOPPED;
@@ -63,9 +64,7 @@ static long mp3_length(const char *file)
     int channels, encoding;
     mpg123_init();
     mpg123_handle *mh = mpg123_new(NULL, NULL);
-    if (mh)
-        mpg123_param(mh, MPG123_ADD_FLAGS, MPG123_QUIET, 0);
-    if (mh && mpg123_open(mh, path) == MPG123_OK) {
+    if (mh && mpg123_param(mh, MPG123_ADD_FLAGS, MPG123_QUIET, 0) == MPG123_OK && mpg123_open(mh, path) == MPG123_OK) {
         if (mpg123_scan(mh) == MPG123_OK && mpg123_getformat(mh, &rate, &channels, &encoding) == MPG123_OK) {
             off_t samples = mpg123_length(mh);
             if (samples > 0 && rate > 0)
