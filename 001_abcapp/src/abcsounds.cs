@@ -52,8 +52,7 @@ namespace abcapp{
                 }else if(i>sGetLength){
                     i = sGetLength;
                 }
-                String s = "play " + aliasName + " from " + i;
-                sCOM(s);
+                sCOM("play " + aliasName + " from " + i);
             }
         }
 
@@ -87,8 +86,7 @@ namespace abcapp{
         //跳转到指定位置
         public void sSeek(int i){
             if(openFlag){
-                String s = "Seek "+aliasName+" to " + i;
-                sCOM(s);
+                sCOM("Seek "+aliasName+" to " + i);
             }
         }
 
@@ -118,8 +116,7 @@ namespace abcapp{
                     i = 1000;
                 }
 
-                String s = "setaudio " + aliasName + " volume to " + i;
-                mciSendString(s, null, 0, 0);
+                mciSendString("setaudio " + aliasName + " volume to " + i, null, 0, 0);
             }
         }
         //获取音量
@@ -131,8 +128,7 @@ namespace abcapp{
                 {
                     if (openFlag)
                     {
-                        StringBuilder s = sStatusCOM("status "+aliasName+" volume");
-                        return int.Parse(s.ToString());
+                        return int.Parse(sStatusCOM("status "+aliasName+" volume").ToString());
                     }
                     // -1 means no file is open; -2 below means the reply could not be parsed as an
                     // integer.
@@ -153,8 +149,7 @@ namespace abcapp{
                 {
                     if (openFlag)
                     {
-                        StringBuilder s = sStatusCOM("status " + aliasName + " position");
-                        return int.Parse(s.ToString());
+                        return int.Parse(sStatusCOM("status " + aliasName + " position").ToString());
                     }
                     return -1;
                 }
@@ -173,8 +168,7 @@ namespace abcapp{
                 {
                     if (openFlag)
                     {
-                        StringBuilder s = sStatusCOM("status " + aliasName + " length");
-                        return int.Parse(s.ToString());
+                        return int.Parse(sStatusCOM("status " + aliasName + " length").ToString());
                     }
                     return -1;
                 }
@@ -230,8 +224,7 @@ namespace abcapp{
             {
                 if (openFlag)
                 {
-                    string s = sStatusCOM("status " + aliasName + " mode").ToString();
-                    return s;
+                    return sStatusCOM("status " + aliasName + " mode").ToString();
                 }
                 // Both a closed file and a failed query report "closed".
                 return "closed";
