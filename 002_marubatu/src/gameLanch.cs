@@ -444,7 +444,7 @@ namespace marubatu
 
         private void checkBox2_CheckStateChanged(object sender, EventArgs e)
         {
-            cpuflag = (checkBox2.Checked == false) ? cpuflag = false : cpuflag = true;
+            cpuflag = checkBox2.Checked;
         }
 
         /// <summary>
@@ -684,12 +684,12 @@ namespace marubatu
         }
 
         /// <summary>
-        /// Shared by all four path boxes. It swallows Enter and Escape (27) so these read-only
+        /// Shared by all four path boxes. It swallows Enter and Escape so these read-only
         /// boxes don't react to those keys.
         /// </summary>
         private void maruTextBox_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar == '\r'||e.KeyChar==27)
+            if (e.KeyChar == '\r'||e.KeyChar==(char)Keys.Escape)
             {
                 e.Handled = true;
             }
