@@ -29,13 +29,13 @@ namespace marubatu
         //ファイルを保存ダイアログを表示して、指定ファイルパスを返す
         public static string FileSave(string s)
         {
-            SaveFileDialog ofd = new SaveFileDialog();
+            SaveFileDialog sfd = new SaveFileDialog();
             string ret = null;
-            ofd.Title = "ファイルを保存";
-            ofd.Filter = s;
-            if (ofd.ShowDialog() == DialogResult.OK)
+            sfd.Title = "ファイルを保存";
+            sfd.Filter = s;
+            if (sfd.ShowDialog() == DialogResult.OK)
             {
-                ret = ofd.FileName;
+                ret = sfd.FileName;
             }
             return ret;
         }
