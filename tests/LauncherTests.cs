@@ -9,7 +9,7 @@ using static tests.Drive;
 namespace tests
 {
     /// <summary>
-    /// The launcher's jobs, each through gameLanch's own handlers, with the default track set to the
+    /// What the launcher does, each through gameLanch's own handlers, with the default track set to the
     /// shipped one (the test host's StartupPath is elsewhere).
     /// </summary>
     public class LauncherTests : IDisposable
