@@ -123,6 +123,9 @@ namespace tests
                 var said = Answering(() => Call(lanch, "setteiYesButton_Click"));
                 Assert.Equal(new[] { "○画像が読み込めません", "×画像が読み込めません" }, said);
                 Assert.Same(chosen, set.maru);
+                ((TextBox)Get(lanch, "maruTextBox")).Text = Path.Combine(Dir, "missing.png");
+                Assert.Equal(new[] { "○画像が読み込めません" }, Answering(() => Call(lanch, "setteiYesButton_Click")));
+                Assert.Same(chosen, set.maru);
 
                 set.change();
                 var game = new marubatu.marubatu(false, set);

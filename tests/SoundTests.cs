@@ -27,6 +27,7 @@ namespace tests
         {
             var oto = new abcsounds("track");
             Assert.True(oto.sOpen(Track));
+            Assert.False(oto.sOpen(Track));
             oto.sPlay();
             Assert.Equal(5, oto.sGetStatusint);
             oto.sPause();

@@ -24,12 +24,12 @@ namespace abcapp{
             if(sCOM("open \""+file_name+"\" alias "+ aliasName)){
                 openFlag = true;
                 // The flag is set first because sGetLength returns -1 while it is false; the open
-                // only counts when the reported length is above zero, otherwise the flag is
-                // cleared again.
+                // only counts when the reported length is above zero, otherwise the file is
+                // closed again.
                 if(sGetLength>0){
                     return true;
                 }
-                openFlag = false;
+                sClose();
             }
             return false;
         }
@@ -93,9 +93,8 @@ namespace abcapp{
         //发送命令并返回布尔值
         private bool sCOM(String s){
             try{
-                // True means only that the call did not throw; the MCI return code is not read.
-                mciSendString(s, null, 0, 0);
-                return true;
+                // True means that MCI returned 0, no error.
+                return mciSendString(s, null, 0, 0) == 0;
             }catch{
                 return false;
             }

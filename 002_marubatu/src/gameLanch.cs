@@ -399,6 +399,7 @@ namespace marubatu
             set.change();
             marubatu frm=new marubatu(cpuflag,set);
             frm.ShowDialog();
+            frm.Dispose();
         }
 
         /// <summary>
@@ -562,7 +563,8 @@ namespace marubatu
 
         /// <summary>
         /// Each image path is loaded only when its box is non-empty. On failure the box and the Old
-        /// path fall back to the previous value, and the image already in use stays.
+        /// path fall back to the previous value, and the image already in use stays. On success the
+        /// image it replaces is released, so its file is no longer held.
         /// </summary>
         private void setteiYesButton_Click(object sender, EventArgs e)
         {
@@ -571,9 +573,11 @@ namespace marubatu
             {
                 try
                 {
+                    System.Drawing.Image old = set.maru;
                     set.maru = System.Drawing.Image.FromFile(maruTextBox.Text);
+                    old?.Dispose();
                 }
-                catch (OutOfMemoryException)
+                catch
                 {
                    //メモリが足りないか、ファイル名が有効でありません。
                     MessageBox.Show("○画像が読み込めません");
@@ -587,7 +591,9 @@ namespace marubatu
             {
                 try
                 {
+                    System.Drawing.Image old = set.batu;
                     set.batu = System.Drawing.Image.FromFile(batuTextBox.Text);
+                    old?.Dispose();
                 }
                 catch 
                 {
@@ -600,7 +606,9 @@ namespace marubatu
             {
                 try
                 {
+                    System.Drawing.Image old = set.haikei;
                     set.haikei = System.Drawing.Image.FromFile(haikeiTextBox.Text);
+                    old?.Dispose();
                 }
                 catch 
                 {
